@@ -63,7 +63,6 @@ public class PhotonView : Photon.MonoBehaviour
 {
     public int viewID;
     [NonSerialized] internal PhotonPlayer ownerField;
-    [NonSerialized] internal bool networkInstantiated;
     public PhotonPlayer owner => ownerField ?? PhotonNetwork.player;
     public bool isMine => owner == PhotonNetwork.player;
 

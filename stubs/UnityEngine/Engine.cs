@@ -83,6 +83,13 @@ namespace UnityEngine
             for (int i = 0; i < frames && !quitRequested; i++) Step();
         }
 
+        /// <summary>The app goes to the background (false) or comes back (true).</summary>
+        public static void SetFocus(bool focused)
+        {
+            Broadcast("OnApplicationFocus", false, focused);
+            Broadcast("OnApplicationPause", false, !focused);
+        }
+
         /// <summary>Every active object of the scene, parents first.</summary>
         public static IEnumerable<GameObject> ActiveObjects()
         {
@@ -266,7 +273,7 @@ namespace UnityEngine
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)).ToList())
                 for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsNotSerialized) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
+                        if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
             return root;
         }
 

@@ -34,9 +34,11 @@ namespace UnityEngine.UI
 
     public class Dropdown : Selectable
     {
-        public int value;
+        int selected;
         public string captionText = "";
         public string[] options = new string[0];
+        /// <summary>Setting the value shows that option, as the engine's dropdown does.</summary>
+        public int value { get => selected; set { selected = value; RefreshShownValue(); } }
         public void RefreshShownValue() => captionText = value >= 0 && value < options.Length ? options[value] : "";
     }
 
