@@ -88,8 +88,9 @@ public static class Program
                 Engine.Step();
                 return true;
             case "show":
-                GameObject root = w.Length > 1 ? scene.Find(w[1]) : null;
-                if (w.Length > 1 && root == null) { Console.WriteLine("No active object " + w[1]); return false; }
+                string name = string.Join(" ", w.Skip(1));
+                GameObject root = w.Length > 1 ? scene.Find(name) : null;
+                if (w.Length > 1 && root == null) { Console.WriteLine("No active object " + name); return false; }
                 foreach (string s in Snapshot(root)) Console.WriteLine(s);
                 return false;
             default:
