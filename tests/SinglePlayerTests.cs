@@ -29,11 +29,13 @@ public class SinglePlayerTests : GameTest
         Click("OpenSettings");
         Click("VolumeSlider", "0.5");
         Click("CloseSettings");
-        Click("Endless", "test0");
+        Color[] drawing = Enumerable.Range(0, 100).Select(i => new Color(i / 100f, 0, 1 - i / 100f)).ToArray();
+        PlayerPrefsX.SetColorArray("test2", drawing);
+        Click("Endless", "test2");
         Assert.False(Active("ActionMenu"));
         var texture = (Texture2D)Player.GetComponent<Renderer>().material.mainTexture;
         Assert.Equal(10, texture.width);
-        Assert.All(texture.GetPixels(), c => Assert.Equal(Color.white, c));
+        Assert.Equal(drawing, texture.GetPixels());
         Assert.Equal(Color.green, Player.GetComponent<Light>().color);
         Assert.Equal(0.5f, Player.GetComponent<AudioSource>().volume);
         Wait(0.1f);
@@ -138,12 +140,15 @@ public class SinglePlayerTests : GameTest
     }
 
     [Fact]
-    public void DashEndingInsideAShapeDoesNotCutIt()
+    public void DashEndingInsideAShapeCutsOnlyTheShapesItCrosses()
     {
         Arena(50, 4);
+        GameObject crossed = Object.Instantiate(scene.objects["SpBot"], new Vector3(20, 4, 0), Quaternion.identity);
         Click("DashButton");
         Assert.Equal(-0.5f, Bot.GetComponent<PolygonCollider2D>().points.Min(p => p.y), 3);
-        Assert.Equal(0, FoodPieces);
+        Assert.Equal(-0.4f, crossed.GetComponent<PolygonCollider2D>().points.Min(p => p.y), 3);
+        Assert.Equal(0.5f, crossed.GetComponent<PolygonCollider2D>().points.Max(p => p.x), 3);
+        Assert.Equal(1, FoodPieces);
     }
 
     [Fact]
@@ -186,5 +191,55 @@ public class SinglePlayerTests : GameTest
         Click("Quit");
         Assert.True(Active("ActionMenu"));
         Assert.False(Active("DashButton"));
+    }
+
+    [Fact]
+    public void GiantIsWonByCuttingItsCoreAndLostByDying()
+    {
+        Start();
+        Click("Giant", "test0");
+        GameObject giant = Find("SpGiantBot(Clone)");
+        Assert.Equal(Vector3.zero, giant.transform.position);
+        Assert.Equal(30, giant.transform.localScale.x);
+        Player.transform.position = new Vector3(-22, 0, 0);
+        Player.GetComponent<SpMoveByKeys>().currentDirection = Vector2.right;
+        Click("DashButton");
+        Wait(1.1f);
+        Assert.True(Active("PlayerWinPanel"));
+        Assert.False(Manager.isPlayingGiant);
+        Click("Replay");
+        Engine.Step();
+        Assert.False(Active("GiantDeathPanel"));
+        Assert.True(Active("SpGiantBot(Clone)"));
+        Player.GetComponent<SpPlayerFunctions>().Death();
+        Wait(1.1f);
+        Assert.True(Active("PlayerLosePanel"));
+        Assert.False(Active("PlayerWinPanel"));
+        Click("Quit");
+        Assert.True(Active("ActionMenu"));
+        Assert.False(Active("GiantDeathPanel"));
+        Click("Giant", "test0");
+        Click("GiantDebug");
+        Assert.True(Active("PlayerWinPanel"));
+    }
+
+    [Fact]
+    public void FoodPiecesTakeAColourAndVanishWhenTouchedOrOld()
+    {
+        Arena(20, 4);
+        Click("DashButton");
+        Engine.Step();
+        GameObject piece = Find("PlayerFoodContainer").transform.GetChild(0).gameObject;
+        Color[] six = { Color.red, Color.green, Color.blue, Color.cyan, Color.magenta, Color.yellow };
+        Assert.Contains(piece.GetComponent<MeshRenderer>().material.color, six);
+        piece.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        piece.transform.position = new Vector3(-70, -70, 9);
+        Player.transform.position = new Vector3(-70, -70, 0);
+        Wait(0.1f);
+        Assert.False(piece.activeSelf);
+        Wait(9.6f);
+        Assert.True(piece);
+        Wait(0.3f);
+        Assert.False(piece);
     }
 }
