@@ -44,7 +44,7 @@ public class ButtonsHandler : Photon.MonoBehaviour {
 		}
 	}
 
-	void OnApplicationPaused(){
+	void OnApplicationPause(bool pauseStatus){
 		if (PhotonNetwork.connected) {
 			if (PhotonNetwork.inRoom) {
 				LeavingServerPopup.SetActive(true);

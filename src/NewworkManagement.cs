@@ -142,6 +142,7 @@ void OnPhotonRandomJoinFailed() {
 void OnCreatedRoom() {
     GameStuffContainer.SetActive(true);
     PhotonNetwork.InstantiateSceneObject("BackgroundGameManager", new Vector3(0.0f,0.0f,10.0f),Quaternion.identity, 0,null);
+    GetComponent<FoodGeneration>().SpawnFood();
 }
 
 void CreateBot() {

@@ -100,7 +100,7 @@ public static class PhotonNetwork
     public static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
     public static bool networkUp { get; private set; } = true;
 
-    static readonly List<(string callback, object[] args)> queue = new List<(string, object[])>();
+    static readonly List<Action> queue = new List<Action>();
     static readonly List<PhotonView> instantiated = new List<PhotonView>();
     static int lastPlayerView, lastSceneView;
 
@@ -117,34 +117,36 @@ public static class PhotonNetwork
     {
         var batch = queue.ToList();
         queue.Clear();
-        foreach (var (callback, args) in batch) Engine.Broadcast(callback, false, args);
+        foreach (Action callback in batch) callback();
     }
+
+    static void Callback(string name, params object[] args) => queue.Add(() => Engine.Broadcast(name, false, args));
 
     public static bool ConnectUsingSettings(string gameVersion)
     {
         if (!networkUp)
         {
-            queue.Add(("OnFailedToConnectToPhoton", new object[] { DisconnectCause.ExceptionOnConnect }));
+            Callback("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
             return false;
         }
         connected = true;
-        queue.Add(("OnJoinedLobby", new object[0]));
+        Callback("OnJoinedLobby");
         return true;
     }
 
     /// <summary>No other room exists, so joining a random one always fails.</summary>
     public static bool JoinRandomRoom()
     {
-        queue.Add(("OnPhotonRandomJoinFailed", new object[0]));
+        Callback("OnPhotonRandomJoinFailed");
         return connected;
     }
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         if (!connected) return false;
-        inRoom = true;
-        queue.Add(("OnCreatedRoom", new object[0]));
-        queue.Add(("OnJoinedRoom", new object[0]));
+        queue.Add(() => inRoom = connected);
+        Callback("OnCreatedRoom");
+        Callback("OnJoinedRoom");
         return true;
     }
 
@@ -152,7 +154,7 @@ public static class PhotonNetwork
     {
         if (!connected) return;
         Leave();
-        queue.Add(("OnDisconnectedFromPhoton", new object[0]));
+        Callback("OnDisconnectedFromPhoton");
     }
 
     /// <summary>The host's: the device's network goes down or comes back.</summary>
@@ -161,8 +163,8 @@ public static class PhotonNetwork
         networkUp = up;
         if (up || !connected) return;
         Leave();
-        queue.Add(("OnConnectionFail", new object[] { DisconnectCause.ClientTimeout }));
-        queue.Add(("OnDisconnectedFromPhoton", new object[0]));
+        Callback("OnConnectionFail", DisconnectCause.ClientTimeout);
+        Callback("OnDisconnectedFromPhoton");
     }
 
     static void Leave()
