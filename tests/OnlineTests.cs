@@ -155,4 +155,90 @@ public class OnlineTests : GameTest
         Assert.False(PhotonNetwork.connected);
         Assert.Equal(0, Players.childCount);
     }
+
+    void Escape()
+    {
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Step();
+        Input.SetKey(KeyCode.Escape, false);
+    }
+
+    [Fact]
+    public void BackButtonLeavesTheRoomEndsRunsAndQuitsFromTheMenu()
+    {
+        Join();
+        Escape();
+        Assert.True(Active("LeavingServerPopup"));
+        Assert.False(Active("DashButton"));
+        Assert.False(PhotonNetwork.connected);
+        Assert.Equal(1, PlayerPrefs.GetInt("gamesCounter"));
+        Engine.Step();
+        Assert.False(Active("LeavingServerPopup"));
+        Assert.True(Active("ActionMenu"));
+        Assert.Equal(0, Players.childCount + Bots.childCount);
+        Click("Endless", "test0");
+        Escape();
+        Assert.False(Get<SpManagement>("SinglePlayerManager").isPlayingEndless);
+        Assert.True(Active("ActionMenu"));
+        Click("Giant", "test0");
+        Escape();
+        Assert.False(Get<SpManagement>("SinglePlayerManager").isPlayingGiant);
+        Assert.Equal(3, PlayerPrefs.GetInt("gamesCounter"));
+        Assert.False(Engine.quitRequested);
+        Escape();
+        Assert.True(Engine.quitRequested);
+    }
+
+    [Fact]
+    public void LosingFocusLeavesTheRoomOrEndsTheRun()
+    {
+        Join();
+        Engine.SetFocus(false);
+        Assert.False(PhotonNetwork.connected);
+        Assert.True(Active("LeavingServerPopup"));
+        Engine.SetFocus(true);
+        Wait(0.1f);
+        Assert.True(Active("ActionMenu"));
+        Click("Endless", "test0");
+        Engine.SetFocus(false);
+        Assert.False(Get<SpManagement>("SinglePlayerManager").isPlayingEndless);
+        Assert.Equal(0, PlayerPrefs.GetInt("gamesCounter"));
+    }
+
+    [Fact]
+    public void PlayerTextsAreSetOnEveryClientAndOutOfRangeSlotsIgnored()
+    {
+        Start();
+        var uirpc = Get<UIRPC>("UIRPC");
+        uirpc.SetText(1, "Alice");
+        Assert.Equal("Alice", TextOf("Player2Text"));
+        uirpc.SetText(4, "Nobody");
+        uirpc.SetText(-1, "Nobody");
+        Assert.DoesNotContain("Nobody", new[] { 1, 2, 3, 4 }.Select(i => TextOf("Player" + i + "Text")));
+        Assert.Equal(0, Count("Exception"));
+    }
+
+    class Friend : FriendInfo
+    {
+        public Friend(string name, bool online, string room) { Name = name; IsOnline = online; Room = room; }
+    }
+
+    [Fact]
+    public void PunHelpersReportFriendsActivityAndGizmos()
+    {
+        Assert.Equal("Ann\t is: offline", new Friend("Ann", false, "r1").ToString());
+        Assert.False(new Friend("Ann", false, "r1").IsInRoom);
+        Assert.Equal("Bob\t is: playing", new Friend("Bob", true, "r1").ToString());
+        Assert.Equal("Cid\t is: on master", new Friend("Cid", true, "").ToString());
+        Start();
+        Assert.True(Find("ActionMenu").GetActive());
+        Assert.False(scene.objects["PlayersContainer"].GetActive());
+        Assert.True(scene.objects["PlayersContainer"].activeSelf);
+        foreach (GizmoType type in new[] { GizmoType.Cube, GizmoType.Sphere, GizmoType.WireCube, GizmoType.WireSphere })
+            GizmoTypeDrawer.Draw(Vector3.one, type, Color.red, 2);
+        Assert.Equal(1, Count("Gizmos.DrawCube (1.00, 1.00, 1.00) (2.00, 2.00, 2.00) RGBA(1.000, 0.000, 0.000, 1.000)"));
+        Assert.Equal(1, Count("Gizmos.DrawSphere (1.00, 1.00, 1.00) 1 RGBA(1.000"));
+        Assert.Equal(1, Count("Gizmos.DrawWireCube (1.00, 1.00, 1.00) (2.00, 2.00, 2.00)"));
+        Assert.Equal(1, Count("Gizmos.DrawWireSphere (1.00, 1.00, 1.00) 1 "));
+    }
 }

@@ -47,6 +47,7 @@ namespace UnityEngine
             Time.deltaTime = 1f / 60f;
             Time.time = frame / 60f;
             Input.BeginFrame();
+            PhotonNetwork.Pump();
             while ((fixedSteps + 1) * Time.fixedDeltaTime <= Time.time + 1e-5f)
             {
                 fixedSteps++;
@@ -61,7 +62,6 @@ namespace UnityEngine
             }
             RunStarts();
             Broadcast("Update", true);
-            PhotonNetwork.Pump();
             foreach (var inv in invokes.Where(i => i.at <= Time.time + 1e-4f).ToList())
             {
                 invokes.Remove(inv);
