@@ -114,6 +114,9 @@ public static class Program
             if (go.GetComponent<Button>() is Button button) s += " interactable=" + button.interactable;
             if (go.GetComponent<Dropdown>() is Dropdown dropdown) s += " value=" + dropdown.value + " \"" + dropdown.captionText + "\"";
             if (go.GetComponent<Slider>() is Slider slider) s += " value=" + slider.value.ToString(CultureInfo.InvariantCulture);
+            if (go.GetComponent<Outline>() is Outline outline) s += " outline=" + outline.effectColor;
+            if (go.GetComponent<GridLayoutGroup>() is GridLayoutGroup grid) s += " cell=" + grid.cellSize + " scale=" + go.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture);
+            if (go.GetComponent<InputField>() is InputField field) s += " text=\"" + field.text + "\"";
             if (go.GetComponent<PolygonCollider2D>() is PolygonCollider2D collider) s += " points=" + collider.points.Length;
             if (go.GetComponent<Rigidbody2D>() is Rigidbody2D body) s += " mass=" + body.mass.ToString("0.###", CultureInfo.InvariantCulture);
             lines.Add(s);
