@@ -87,6 +87,8 @@ public class OnlineTests : GameTest
         Assert.Same(path, bot0.GetComponent<PolygonCollider2D>().points);
         Assert.Equal(1, Find("PlayerFoodContainer").transform.childCount);
         Wait(0.2f);
+        Color piece = Find("PlayerFoodContainer").transform.GetChild(0).GetComponent<MeshRenderer>().material.color;
+        Assert.Contains(piece, new[] { Color.red, Color.green, Color.blue, Color.cyan, Color.magenta, Color.yellow });
         LineRenderer outline = bot0.GetComponentsInChildren<LineRenderer>()[0];
         Assert.InRange(outline.GetPosition(0).y, -0.43f, 0.54f);
         bot0.transform.position = new Vector3(-80, -80, 0);
@@ -97,6 +99,20 @@ public class OnlineTests : GameTest
         Assert.False(bot1.GetComponent<Collider2D>().enabled);
         Wait(1.1f);
         Assert.Equal(2, Bots.childCount);
+    }
+
+    [Fact]
+    public void OnlineBotsAttackACoreInReachAndKillThePlayer()
+    {
+        Join();
+        for (int i = 1; i < Bots.childCount; i++) Bots.GetChild(i).position = new Vector3(-80, 80 - i * 20, 0);
+        GameObject bot = Bots.GetChild(0).gameObject;
+        bot.GetComponent<Rigidbody2D>().drag = 50;
+        bot.transform.position = Player.transform.position + new Vector3(-13, 0.5f, 0);
+        Wait(2.5f);
+        Assert.Equal(0, Players.childCount);
+        Assert.Equal(100, Get<Camera>("Main Camera").orthographicSize);
+        Assert.Equal(Vector3.zero, Find("Main Camera").transform.position - new Vector3(0, 0, -10));
     }
 
     [Fact]

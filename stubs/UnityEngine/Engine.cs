@@ -162,10 +162,11 @@ namespace UnityEngine
         internal static void Send(MonoBehaviour b, string name, params object[] args)
         {
             MethodInfo m = FindMethod(b.GetType(), name);
-            if (m == null) return;
+            int count = m?.GetParameters().Length ?? -1;
+            if (count != 0 && count != args.Length) return;
             try
             {
-                m.Invoke(b, m.GetParameters().Length == args.Length ? args : null);
+                m.Invoke(b, count == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
