@@ -41,7 +41,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go) Engine.pendingDestroy.Add(go);
-            else if (obj is Component c) Engine.pendingDestroy.Add(c.gameObject);
         }
     }
 
