@@ -474,5 +474,5 @@ public class Scene
     }
 
     static List<T> Handlers<T>(GameObject go) where T : class =>
-        go.GetComponentsInChildren<T>().Where(h => h is Component c && c.gameObject == go && (!(h is Behaviour b) || b.enabled)).ToList();
+        go.GetComponents<T>().Where(h => !(h is Behaviour b) || b.enabled).ToList();
 }

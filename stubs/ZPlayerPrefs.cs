@@ -38,7 +38,18 @@ public static class ZPlayerPrefs
 
     public static bool HasKey(string name) => PlayerPrefs.HasKey(Encrypt(name));
     public static void SetString(string name, string value) => PlayerPrefs.SetString(Encrypt(name), Encrypt(value));
-    public static string GetString(string name) => HasKey(name) ? Decrypt(PlayerPrefs.GetString(Encrypt(name))) : "";
+    /// <summary>A stored value is never empty once encrypted, so empty means never set.</summary>
+    public static string GetString(string name)
+    {
+        string stored = PlayerPrefs.GetString(Encrypt(name));
+        return stored.Length == 0 ? "" : Decrypt(stored);
+    }
+
     public static void SetInt(string name, int value) => SetString(name, value.ToString());
-    public static int GetInt(string name) => HasKey(name) ? int.Parse(GetString(name)) : 0;
+
+    public static int GetInt(string name)
+    {
+        string value = GetString(name);
+        return value.Length == 0 ? 0 : int.Parse(value);
+    }
 }

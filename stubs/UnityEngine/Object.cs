@@ -95,6 +95,8 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
+        public T[] GetComponents<T>() where T : class => components.OfType<T>().ToArray();
+
         public T[] GetComponentsInChildren<T>() where T : class
         {
             var found = new List<T>();
@@ -115,7 +117,6 @@ namespace UnityEngine
         internal override bool destroyed => isDestroyed || gameObjectField == null || gameObjectField.isDestroyed;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>() where T : class => gameObject.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component
