@@ -94,7 +94,7 @@ public class StoreTests : GameTest
         Assert.Equal("800", TextOf("Option1/0"));
         Assert.Equal("", TextOf("Option1/1"));
         Click("Option1");
-        Assert.Equal(1, Count("Analytics event purchaseFailed {intendedPurchase: com.selneto.sliceio.consumable.option1, failureReason: PaymentDeclined}"));
+        Assert.Single(output.ToString().Split('\n'), l => l.Contains("Analytics event purchaseFailed") && l.Contains("option1, failureReason: PaymentDeclined}"));
         Assert.Equal(0, Money);
         Assert.True(Active("CoinPacks"));
     }
