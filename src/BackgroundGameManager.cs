@@ -50,10 +50,10 @@ public class BackgroundGameManager : Photon.MonoBehaviour {
                     StartCoroutine(WaitThenStartNewGame());
                 
             }
-            // Time-up runs StartNewGame only on the master, not as an RPC.
+            // Time-up is sent to all clients too, so each resets its start time and calls EndGame.
             if (becomeActiveTime < Time.time && PhotonNetwork.time > lastGameStartTime + gameDuration)
             {
-                StartNewGame();
+                photonView.RPC("StartNewGame", PhotonTargets.All, null);
              
             }
         }

@@ -71,11 +71,16 @@ public class BrainDecisions : MonoBehaviour {
 
     /// <summary>
     /// Random 0.25 to 0.45 s reaction, then the direction is frozen so the dash aims where the
-    /// target was, not where it is after attackDelay.
+    /// target was, not where it is after attackDelay. A target destroyed meanwhile sends the bot
+    /// back to wander.
     /// </summary>
     IEnumerator DashThenWander() {
         float randTime = Random.Range(0.25f, 0.45f);
         yield return new WaitForSeconds(randTime);
+        if (target == null) {
+            currentMode = "Wander";
+            yield break;
+        }
         delayedPosition = (target.position - transform.position).normalized;
         yield return new WaitForSeconds(attackDelay);
         currentMode = "Dash";

@@ -16,11 +16,10 @@ public class ButtonsHandler : Photon.MonoBehaviour {
 	public SpManagement spManager;
 
 	/// <summary>
-	/// GetKey is true every frame the key is held, so these branches can run on several frames in a
-	/// row.
+	/// GetKeyDown is true only on the frame the key goes down, so holding back runs one branch once.
 	/// </summary>
 	void Update () {
-		if (Input.GetKey(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			// Online: show the leaving popup, hide match controls and drop the connection.
 			if (PhotonNetwork.inRoom) {
 				LeavingServerPopup.SetActive(true);

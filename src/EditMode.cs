@@ -143,13 +143,15 @@ public class EditMode : MonoBehaviour {
     }
 
     /// <summary>
-    /// Resizing creates fresh tiles, discards the drawing without an undo entry and leaves existing
-    /// history referencing destroyed tiles.
+    /// Resizing creates fresh tiles, discards the drawing without an undo entry and starts a fresh
+    /// history, since the old one refers to the destroyed tiles.
     /// </summary>
     public void ResizeGrid(int lengthOfSide){
         DepopulateGrid();
         PopulateGrid(lengthOfSide);
         currentSize = lengthOfSide;
+        URManager = new EditMode.UndoRedoManager();
+        LineDrawer = new EditMode.LineManager(URManager);
     }
 
     public void ChangeTool(string newTool){

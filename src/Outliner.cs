@@ -61,7 +61,7 @@ public class Outliner : Photon.MonoBehaviour {
             }
             
             tweakedPath.Add(new Vector2(
-                currentPath[0].x + currentPath[0].x * 0.1f, currentPath[0].y + currentPath[0].y * 0.1f));
+                currentPath[0].x + currentPath[0].x * 0.05f, currentPath[0].y + currentPath[0].y * 0.05f));
             
             // With 4 collider vertices plus the appended point (5 points), three passes give 9,
             // then 17, then 32 points.
@@ -74,18 +74,18 @@ public class Outliner : Photon.MonoBehaviour {
             currentLineRenderer.SetPosition(0, currentTweakedPath[currentPathIndex]);
             // The spacing is points per collider vertex. With 32 points and 4 vertices it is 8, so
             // index 0 gives starts 0, 8, 16, 24.
-            currentLineRenderer2.SetPosition(0, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length)) % (currentTweakedPath.Length - 1)]);
-            currentLineRenderer3.SetPosition(0, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 2) % (currentTweakedPath.Length - 1)]);
-            currentLineRenderer4.SetPosition(0, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 3) % (currentTweakedPath.Length - 1)]);
+            currentLineRenderer2.SetPosition(0, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length)) % currentTweakedPath.Length]);
+            currentLineRenderer3.SetPosition(0, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 2) % currentTweakedPath.Length]);
+            currentLineRenderer4.SetPosition(0, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 3) % currentTweakedPath.Length]);
             currentPathIndex++;
             // Wraps to 0 so that each segment's end point stays one step ahead of its start.
             if (currentPathIndex > currentTweakedPath.Length - 1) {
                 currentPathIndex = 0;
             }
             currentLineRenderer.SetPosition(1, currentTweakedPath[currentPathIndex]);
-            currentLineRenderer2.SetPosition(1, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length)) % (currentTweakedPath.Length - 1)]);
-            currentLineRenderer3.SetPosition(1, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 2) % (currentTweakedPath.Length - 1)]);
-            currentLineRenderer4.SetPosition(1, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 3) % (currentTweakedPath.Length - 1)]);
+            currentLineRenderer2.SetPosition(1, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length)) % currentTweakedPath.Length]);
+            currentLineRenderer3.SetPosition(1, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 2) % currentTweakedPath.Length]);
+            currentLineRenderer4.SetPosition(1, currentTweakedPath[(currentPathIndex + Mathf.FloorToInt(currentTweakedPath.Length / currentPath.Length) * 3) % currentTweakedPath.Length]);
             // Only the local player's own non-bot piece is white. Everything else is red.
             if (photonView.isMine && gameObject.tag != "Bot") {
                 currentLineRenderer.SetColors(Color.white, Color.white);

@@ -288,6 +288,7 @@ public class PlayerDashController : Photon.MonoBehaviour
     [PunRPC]
     void MeshSplitter(float mass, Vector3[] meshList, Vector2[] path, int[] triangles)
     {
+        GetComponent<Rigidbody2D>().mass = mass;
         //Creating the mesh of the object
         if(tag == "Player")
         {

@@ -251,6 +251,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 	}
 
 	private void MeshSplitter(float mass, Vector3[] meshList, Vector2[] path, int[] triangles){
+		GetComponent<Rigidbody2D> ().mass = mass;
 		CreateMesh (this.gameObject, meshList, path, triangles);
 	}
 

@@ -106,6 +106,11 @@ public class EditorTests : GameTest
         Engine.Step();
         Assert.Equal(144, Grid.childCount);
         Assert.Equal(Color.white, Tile(0));
+        ClickTile(1);
+        Click("Undo");
+        Click("Undo");
+        Click("Redo");
+        Assert.Equal(Color.red, Tile(1));
         Click("Done");
         Assert.Equal(12, PlayerPrefs.GetInt("test0size"));
         Assert.Equal(144, PlayerPrefsX.GetColorArray("test0").Length);

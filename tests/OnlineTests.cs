@@ -79,6 +79,7 @@ public class OnlineTests : GameTest
         GameObject bot0 = Bots.GetChild(0).gameObject;
         bot0.transform.position = new Vector3(20, 4, 0);
         bot0.GetComponent<Rigidbody2D>().drag = 50;
+        float mass = bot0.GetComponent<Rigidbody2D>().mass;
         Click("DashButton");
         Assert.True(Active("SliceLine(Clone)"));
         int id = bot0.GetComponent<PhotonView>().viewID;
@@ -86,6 +87,7 @@ public class OnlineTests : GameTest
         Assert.Equal(-0.4f, path.Min(p => p.y), 3);
         Assert.Same(path, bot0.GetComponent<PolygonCollider2D>().points);
         Assert.Equal(1, Find("PlayerFoodContainer").transform.childCount);
+        Assert.Equal(mass, bot0.GetComponent<Rigidbody2D>().mass + Find("PlayerFoodContainer").GetComponentsInChildren<Rigidbody2D>()[0].mass, 3);
         Wait(0.2f);
         Color piece = Find("PlayerFoodContainer").transform.GetChild(0).GetComponent<MeshRenderer>().material.color;
         Assert.Contains(piece, new[] { Color.red, Color.green, Color.blue, Color.cyan, Color.magenta, Color.yellow });
@@ -113,6 +115,16 @@ public class OnlineTests : GameTest
         Assert.Equal(0, Players.childCount);
         Assert.Equal(100, Get<Camera>("Main Camera").orthographicSize);
         Assert.Equal(Vector3.zero, Find("Main Camera").transform.position - new Vector3(0, 0, -10));
+
+        GameObject hunter = Bots.GetChild(1).gameObject, prey = Bots.GetChild(2).gameObject;
+        hunter.GetComponent<Rigidbody2D>().drag = 50;
+        hunter.transform.position = prey.transform.position + new Vector3(-13, 0.5f, 0);
+        Wait(0.1f);
+        var brain = hunter.GetComponent<MoveByKeys>().brain.GetComponent<BrainDecisions>();
+        Assert.Equal("Attack", brain.currentMode);
+        PhotonNetwork.Destroy(prey);
+        Wait(0.5f);
+        Assert.Equal("Wander", brain.currentMode);
     }
 
     [Fact]
@@ -172,10 +184,10 @@ public class OnlineTests : GameTest
         Assert.Equal(0, Players.childCount);
     }
 
-    void Escape()
+    void Escape(float seconds = 0)
     {
         Input.SetKey(KeyCode.Escape, true);
-        Engine.Step();
+        Engine.Run(seconds);
         Input.SetKey(KeyCode.Escape, false);
     }
 
@@ -193,7 +205,7 @@ public class OnlineTests : GameTest
         Assert.True(Active("ActionMenu"));
         Assert.Equal(0, Players.childCount + Bots.childCount);
         Click("Endless", "test0");
-        Escape();
+        Escape(0.5f);
         Assert.False(Get<SpManagement>("SinglePlayerManager").isPlayingEndless);
         Assert.True(Active("ActionMenu"));
         Click("Giant", "test0");

@@ -134,6 +134,7 @@ public class SinglePlayerTests : GameTest
         Assert.Equal(4, Bot.GetComponent<MeshFilter>().mesh.vertexCount);
         GameObject piece = Find("PlayerFoodContainer").transform.GetChild(0).gameObject;
         Assert.Equal(0.1f, piece.GetComponent<Rigidbody2D>().mass, 3);
+        Assert.Equal(0.9f, Bot.GetComponent<Rigidbody2D>().mass, 3);
         Assert.Equal(-0.5f, piece.GetComponent<PolygonCollider2D>().points.Min(p => p.y), 3);
         Assert.True(piece.GetComponent<Rigidbody2D>().velocity.y < 0);
         Assert.Equal(0, Manager.currentScore);

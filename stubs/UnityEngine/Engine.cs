@@ -307,19 +307,22 @@ namespace UnityEngine
     /// <summary>Keys and touches, fed by the host between frames.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
         static readonly SortedDictionary<int, Vector2> fingers = new SortedDictionary<int, Vector2>();
         static readonly List<Touch> current = new List<Touch>();
 
-        internal static void Reset() { keys.Clear(); fingers.Clear(); current.Clear(); }
+        internal static void Reset() { keys.Clear(); pressed.Clear(); keysDown.Clear(); fingers.Clear(); current.Clear(); }
 
-        public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
+        public static void SetKey(KeyCode key, bool down) { if (!down) keys.Remove(key); else if (keys.Add(key)) pressed.Add(key); }
         public static void SetTouch(int finger, Vector2 screenPoint) => fingers[finger] = screenPoint;
         public static void LiftTouch(int finger) => fingers.Remove(finger);
 
-        /// <summary>Works out each finger's phase against the last frame.</summary>
+        /// <summary>Works out the keys pressed since the last frame and each finger's phase against the last frame.</summary>
         internal static void BeginFrame()
         {
+            keysDown.Clear();
+            keysDown.UnionWith(pressed);
+            pressed.Clear();
             var last = current.Where(t => t.phase != TouchPhase.Ended).ToDictionary(t => t.fingerId);
             current.Clear();
             foreach (var f in fingers)
@@ -337,6 +340,7 @@ namespace UnityEngine
         }
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static int touchCount => current.Count;
         public static Touch[] touches => current.ToArray();
         public static Touch GetTouch(int index) => current[index];
