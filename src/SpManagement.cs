@@ -67,11 +67,11 @@ public class SpManagement : MonoBehaviour
 		int playerSpawnY = Random.Range (-95, 95);
 
 		// Spawned far off-screen, then the camera is bound, then moved to the real spawn point.
-		GameObject newBot = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity) as GameObject;
-		Camera.main.GetComponent<PlayerCameraFollower> ().SetTransformToFollow (newBot.transform);
-		newBot.transform.position = new Vector2 (playerSpawnX, playerSpawnY);
+		GameObject newPlayer = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity) as GameObject;
+		Camera.main.GetComponent<PlayerCameraFollower> ().SetTransformToFollow (newPlayer.transform);
+		newPlayer.transform.position = new Vector2 (playerSpawnX, playerSpawnY);
 
-		DashButton.GetComponent<Dasher>().SetPlayer(newBot);
+		DashButton.GetComponent<Dasher>().SetPlayer(newPlayer);
 	}
 
 	public void RestartEndless(){
@@ -131,11 +131,11 @@ public class SpManagement : MonoBehaviour
 
 		int playerSpawnY = Random.Range (-95, 95);
 
-		GameObject newBot = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity) as GameObject;
-		Camera.main.GetComponent<PlayerCameraFollower> ().SetTransformToFollow (newBot.transform);
-		newBot.transform.position = new Vector2 (playerSpawnX, playerSpawnY);
+		GameObject newPlayer = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity) as GameObject;
+		Camera.main.GetComponent<PlayerCameraFollower> ().SetTransformToFollow (newPlayer.transform);
+		newPlayer.transform.position = new Vector2 (playerSpawnX, playerSpawnY);
 
-		DashButton.GetComponent<Dasher>().SetPlayer(newBot);
+		DashButton.GetComponent<Dasher>().SetPlayer(newPlayer);
 
 		// The giant bot always starts at the origin, unlike the player's random spawn.
 		Instantiate (spGiantBot, Vector2.zero, Quaternion.identity);
