@@ -96,25 +96,25 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 							//Slice Object Into Two Halfs
 							List<Vector3> ObjectVertices = PointsOrderer (hit.collider.gameObject, this.hitStartPoint, this.hitEndPoint);
 							List<Vector3> [] meshLists = MeshListCreator (ObjectVertices, this.hitStartPoint, this.hitEndPoint);
-							List<Vector3> surviorMeshList = meshLists [0];
+							List<Vector3> survivorMeshList = meshLists [0];
 							List<Vector3> targetMeshList = meshLists [1];
 
-							List<Vector2> surviorPath = PathCreator (surviorMeshList);
+							List<Vector2> survivorPath = PathCreator (survivorMeshList);
 							List<Vector2> targetPath = PathCreator (targetMeshList);
 
-							List<int> surviorTriangles = TrianglesCreator (surviorMeshList);
+							List<int> survivorTriangles = TrianglesCreator (survivorMeshList);
 							List<int> targetTriangles = TrianglesCreator (targetMeshList);
 
 							//Distribute mass on each new object
 							if(thereIsLeftOver){
 								// Mass is split by area ratio; e.g. mass 10 with areas 3 and 1
 								// gives 7.5 and 2.5.
-								float surviorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
-									* SuperficieIrregularPolygon(surviorMeshList.ToArray()) / (SuperficieIrregularPolygon(surviorMeshList.ToArray()) + SuperficieIrregularPolygon(targetMeshList.ToArray()));
-								float targetMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass - surviorMass;
+								float survivorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
+									* SuperficieIrregularPolygon(survivorMeshList.ToArray()) / (SuperficieIrregularPolygon(survivorMeshList.ToArray()) + SuperficieIrregularPolygon(targetMeshList.ToArray()));
+								float targetMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass - survivorMass;
 
 								//Slice in two edible parts and kill the hit object
-								EdiblePartCreator(surviorMass, surviorMeshList.ToArray(), surviorPath.ToArray(), surviorTriangles.ToArray(), hit.collider.transform.position, hit.collider.transform.localScale, this.hitMiddlePoint);
+								EdiblePartCreator(survivorMass, survivorMeshList.ToArray(), survivorPath.ToArray(), survivorTriangles.ToArray(), hit.collider.transform.position, hit.collider.transform.localScale, this.hitMiddlePoint);
 								EdiblePartCreator(targetMass, targetMeshList.ToArray(), targetPath.ToArray(), targetTriangles.ToArray(), hit.collider.transform.position, hit.collider.transform.localScale, this.hitMiddlePoint);
 
 								// Only a human player's kill resets the dash cooldown. Bot kills
@@ -126,24 +126,24 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 									this.spManager.KilledBot ();
 								}
 								hit.collider.gameObject.GetComponent<SpPlayerFunctions> ().Death ();
-							}else if(SuperficieIrregularPolygon(surviorMeshList.ToArray())>SuperficieIrregularPolygon(targetMeshList.ToArray())){
-								float surviorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
-									* SuperficieIrregularPolygon(surviorMeshList.ToArray()) / (SuperficieIrregularPolygon(surviorMeshList.ToArray()) + SuperficieIrregularPolygon(targetMeshList.ToArray()));
-								float targetMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass - surviorMass;
+							}else if(SuperficieIrregularPolygon(survivorMeshList.ToArray())>SuperficieIrregularPolygon(targetMeshList.ToArray())){
+								float survivorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
+									* SuperficieIrregularPolygon(survivorMeshList.ToArray()) / (SuperficieIrregularPolygon(survivorMeshList.ToArray()) + SuperficieIrregularPolygon(targetMeshList.ToArray()));
+								float targetMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass - survivorMass;
 
 								//Hit Part Stays, Other Part Result on an Edible Part with some mass reduction
-								hit.collider.gameObject.GetComponent<SpPlayerDashController>().MeshSplitter(surviorMass, surviorMeshList.ToArray(), surviorPath.ToArray(), surviorTriangles.ToArray());
+								hit.collider.gameObject.GetComponent<SpPlayerDashController>().MeshSplitter(survivorMass, survivorMeshList.ToArray(), survivorPath.ToArray(), survivorTriangles.ToArray());
 								EdiblePartCreator(targetMass, targetMeshList.ToArray(), targetPath.ToArray(), targetTriangles.ToArray(), hit.collider.transform.position, hit.collider.transform.localScale, this.hitMiddlePoint);
 							}else{
 								// Here the first list is the larger one, so the mass and mesh
 								// roles are swapped relative to the branch above.
-								float surviorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
-									* SuperficieIrregularPolygon(targetMeshList.ToArray()) / (SuperficieIrregularPolygon(targetMeshList.ToArray()) + SuperficieIrregularPolygon(surviorMeshList.ToArray()));
-								float targetMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass - surviorMass;
+								float survivorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
+									* SuperficieIrregularPolygon(targetMeshList.ToArray()) / (SuperficieIrregularPolygon(targetMeshList.ToArray()) + SuperficieIrregularPolygon(survivorMeshList.ToArray()));
+								float targetMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass - survivorMass;
 
 								//Hit Part Stays, Other Part Result on an Edible Part with some mass reduction
-								hit.collider.gameObject.GetComponent<SpPlayerDashController>().MeshSplitter(surviorMass, targetMeshList.ToArray(), targetPath.ToArray(), targetTriangles.ToArray());
-								EdiblePartCreator(targetMass, surviorMeshList.ToArray(), surviorPath.ToArray(), surviorTriangles.ToArray(), hit.collider.transform.position, hit.collider.transform.localScale, this.hitMiddlePoint);
+								hit.collider.gameObject.GetComponent<SpPlayerDashController>().MeshSplitter(survivorMass, targetMeshList.ToArray(), targetPath.ToArray(), targetTriangles.ToArray());
+								EdiblePartCreator(targetMass, survivorMeshList.ToArray(), survivorPath.ToArray(), survivorTriangles.ToArray(), hit.collider.transform.position, hit.collider.transform.localScale, this.hitMiddlePoint);
 							}
 						}
 					}
@@ -191,28 +191,28 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 	/// must be added unchanged.
 	/// </summary>
 	private List<Vector3>[] MeshListCreator(List<Vector3> points, Vector2 enterPoint, Vector2 exitPoint){
-		List<Vector3> surviorMeshList = new List<Vector3> ();
 		List<Vector3> targetMeshList = new List<Vector3> ();
+		List<Vector3> survivorMeshList = new List<Vector3> ();
 
 		bool survivor = true;
 
 		for (int i = 0; i < points.Count; i++) {
 			if (new Vector2(points[i].x, points[i].y) == enterPoint || new Vector2(points[i].x, points[i].y) == exitPoint) {
-				targetMeshList.Add (points [i]);
+				survivorMeshList.Add (points [i]);
 
-				surviorMeshList.Add (points [i]);
+				targetMeshList.Add (points [i]);
 
 				survivor = (!survivor);
 			}else if (survivor) {
-				targetMeshList.Add (points [i]);
+				survivorMeshList.Add (points [i]);
 			} else {
-				surviorMeshList.Add (points [i]);
+				targetMeshList.Add (points [i]);
 			}
 		}
 
-		// Index 0 holds the run before the first cut point and index 1 the run between the cuts.
-		// Callers take 0 as survivor.
-		List<Vector3>[] fullList = { targetMeshList, surviorMeshList };
+		// Index 0 holds the points outside the cut points, before the first and after the second,
+		// and index 1 the run between them.
+		List<Vector3>[] fullList = { survivorMeshList, targetMeshList };
 
 		return fullList;
 	}
