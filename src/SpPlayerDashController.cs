@@ -84,9 +84,9 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 
 							//Check If LeftOver Exists
 							bool thereIsLeftOver;
-							// Any collider between entry and exit with no depth filter marks the
-							// cut as fully through, and the target dies. Otherwise only the
-							// smaller piece breaks off.
+							// The depth range -1..-1 keeps only colliders at z -1, the cores: a
+							// core between entry and exit means the cut goes through it, and the
+							// target dies. Otherwise only the smaller piece breaks off.
 							if(Physics2D.Linecast(hit.point, this.hitArrayBackward [this.hitArrayForward.Length - 1 - ignoredNumber - this.hitCounter].point, 255, -1, -1)){
 								thereIsLeftOver = true;
 							} else {
@@ -328,15 +328,15 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 		{
 			if (i!=list.Length-1)
 			{
-				var lineSlope = list[i].x*list[i+1].y;
-				var inverselineSlope = list[i+1].x*list[i].y;
+				var forwardProduct = list[i].x*list[i+1].y;
+				var backwardProduct = list[i+1].x*list[i].y;
 
-				area += lineSlope-inverselineSlope;
+				area += forwardProduct-backwardProduct;
 			}else{
-				var lineSlope = list[i].x*list[0].y;
-				var inverselineSlope = list[0].x*list[i].y;
+				var forwardProduct = list[i].x*list[0].y;
+				var backwardProduct = list[0].x*list[i].y;
 
-				area += lineSlope-inverselineSlope;
+				area += forwardProduct-backwardProduct;
 			}
 		}
 
