@@ -22,7 +22,7 @@ public class MoveByKeys : Photon.MonoBehaviour {
 	/// <summary>
 	/// Farthest the joystick knob may sit from the base centre.
 	/// </summary>
-	float rectMagicNumber;
+	float maxKnobDistance;
 
 	public void Start(){
 		counter = Random.Range (0, 60);
@@ -34,7 +34,7 @@ public class MoveByKeys : Photon.MonoBehaviour {
 
 		touchJoystick = touchBase.transform.GetChild (0).gameObject;
 
-		rectMagicNumber = (touchBase.GetComponent<RectTransform>().rect.width - touchJoystick.GetComponent<RectTransform>().rect.width/2) / 2;
+		maxKnobDistance = (touchBase.GetComponent<RectTransform>().rect.width - touchJoystick.GetComponent<RectTransform>().rect.width/2) / 2;
 	}
 
 	public void FixedUpdate()
@@ -68,8 +68,8 @@ public class MoveByKeys : Photon.MonoBehaviour {
 
 						var localPos = touchJoystick.transform.localPosition;
 
-						if (localPos.magnitude > rectMagicNumber) {
-							touchJoystick.transform.localPosition = localPos.normalized * rectMagicNumber;
+						if (localPos.magnitude > maxKnobDistance) {
+							touchJoystick.transform.localPosition = localPos.normalized * maxKnobDistance;
 						}
 					}
 				}

@@ -24,7 +24,7 @@ public class SpMoveByKeys :Photon.MonoBehaviour {
 	/// <summary>
 	/// Farthest the joystick knob may sit from the base centre.
 	/// </summary>
-	float rectMagicNumber;
+	float maxKnobDistance;
 
 	public void Start(){
 
@@ -40,7 +40,7 @@ public class SpMoveByKeys :Photon.MonoBehaviour {
 		touchJoystick = touchBase.transform.GetChild (0).gameObject;
 
 		// Example: base 200 wide, knob 100 wide gives (200 - 50) / 2 = 75.
-		rectMagicNumber = (touchBase.GetComponent<RectTransform>().rect.width - touchJoystick.GetComponent<RectTransform>().rect.width/2) / 2;
+		maxKnobDistance = (touchBase.GetComponent<RectTransform>().rect.width - touchJoystick.GetComponent<RectTransform>().rect.width/2) / 2;
 	}
 
 	public void FixedUpdate()
@@ -73,9 +73,9 @@ public class SpMoveByKeys :Photon.MonoBehaviour {
 
 						var localPos = touchJoystick.transform.localPosition;
 
-						if (localPos.magnitude > rectMagicNumber) {
-							// Keeps the knob within rectMagicNumber of the base centre.
-							touchJoystick.transform.localPosition = localPos.normalized * rectMagicNumber;
+						if (localPos.magnitude > maxKnobDistance) {
+							// Keeps the knob within maxKnobDistance of the base centre.
+							touchJoystick.transform.localPosition = localPos.normalized * maxKnobDistance;
 						}
 
 					}
