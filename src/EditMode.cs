@@ -90,7 +90,7 @@ public class EditMode : MonoBehaviour {
         GridContainer.GetComponent<GridLayoutGroup>().cellSize = new Vector2((895f / lengthOfSide) - 5f, (895f / lengthOfSide) - 5f);
         List<GameObject> newArray = new List<GameObject>();
         for (int i = 0; i < (lengthOfSide * lengthOfSide); i++){
-            GameObject newObj = Instantiate(TilePrefab, Vector3.zero, Quaternion.identity) as GameObject; ;
+            GameObject newObj = Instantiate(TilePrefab, Vector3.zero, Quaternion.identity);
             newObj.transform.SetParent(GridContainer.transform, false);
             newArray.Add(newObj);
         }

@@ -86,9 +86,9 @@ public class MoveByKeys : Photon.MonoBehaviour {
 				}
 				body2d.AddForce (brainDecisions.wanderDirection * Speed);
 			} else if (brainDecisions.currentMode == "Attack" && brainDecisions.target != null) {
-				body2d.AddForce ((Vector2)((brainDecisions.target.position - transform.position).normalized * Speed));
+				body2d.AddForce ((brainDecisions.target.position - transform.position).normalized * Speed);
 				if (counter % 5 == 0) {
-					currentDirection = (Vector2)(brainDecisions.target.position - transform.position).normalized;
+					currentDirection = (brainDecisions.target.position - transform.position).normalized;
 				}
 			} else if (brainDecisions.currentMode == "Dash") {
 				currentDirection = brainDecisions.delayedPosition;

@@ -28,22 +28,22 @@ public class Outliner : Photon.MonoBehaviour {
     void Start() {
         // The OutLine prefab needs a LineRenderer, or the GetComponent calls below return null and
         // Update throws.
-        currentOutline = Instantiate(OutLine, transform.position, Quaternion.identity) as GameObject;
+        currentOutline = Instantiate(OutLine, transform.position, Quaternion.identity);
         currentOutline.transform.parent = transform;
 
         currentLineRenderer = currentOutline.GetComponent<LineRenderer>();
         
-        currentOutline2 = Instantiate(OutLine, transform.position, Quaternion.identity) as GameObject;
+        currentOutline2 = Instantiate(OutLine, transform.position, Quaternion.identity);
         currentOutline2.transform.parent = transform;
 
         currentLineRenderer2 = currentOutline2.GetComponent<LineRenderer>();
         
-        currentOutline3 = Instantiate(OutLine, transform.position, Quaternion.identity) as GameObject;
+        currentOutline3 = Instantiate(OutLine, transform.position, Quaternion.identity);
         currentOutline3.transform.parent = transform;
 
         currentLineRenderer3 = currentOutline3.GetComponent<LineRenderer>();
         
-        currentOutline4 = Instantiate(OutLine, transform.position, Quaternion.identity) as GameObject;
+        currentOutline4 = Instantiate(OutLine, transform.position, Quaternion.identity);
         currentOutline4.transform.parent = transform;
 
         currentLineRenderer4 = currentOutline4.GetComponent<LineRenderer>();

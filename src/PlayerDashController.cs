@@ -345,7 +345,7 @@ public class PlayerDashController : Photon.MonoBehaviour
     {
 
 
-        GameObject tempObject = Instantiate(playerFoodItem, new Vector3(1000f, 1000f, 0f), Quaternion.identity) as GameObject;
+        GameObject tempObject = Instantiate(playerFoodItem, new Vector3(1000f, 1000f, 0f), Quaternion.identity);
         //setting up the object's transform
         tempObject.transform.position = baseObjectPos + new Vector3(0f, 0f, 9f);
         tempObject.transform.localScale = baseObjectScale;
@@ -407,7 +407,7 @@ public class PlayerDashController : Photon.MonoBehaviour
         isDashing = true;
         GetComponent<MoveByKeys>().canMove = false;
 
-        GameObject slice = Instantiate(sliceLinePrefab, new Vector3(1000,1000,1), Quaternion.identity) as GameObject;
+        GameObject slice = Instantiate(sliceLinePrefab, new Vector3(1000,1000,1), Quaternion.identity);
         slice.GetComponent<LineManager>().SetVertices(start, finish);
 
     }

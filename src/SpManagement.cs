@@ -67,7 +67,7 @@ public class SpManagement : MonoBehaviour
 		int playerSpawnY = Random.Range (-95, 95);
 
 		// Spawned far off-screen, then the camera is bound, then moved to the real spawn point.
-		GameObject newPlayer = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity) as GameObject;
+		GameObject newPlayer = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity);
 		Camera.main.GetComponent<PlayerCameraFollower> ().SetTransformToFollow (newPlayer.transform);
 		newPlayer.transform.position = new Vector2 (playerSpawnX, playerSpawnY);
 
@@ -131,7 +131,7 @@ public class SpManagement : MonoBehaviour
 
 		int playerSpawnY = Random.Range (-95, 95);
 
-		GameObject newPlayer = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity) as GameObject;
+		GameObject newPlayer = Instantiate (SpPlayer, new Vector2 (10000, 10000), Quaternion.identity);
 		Camera.main.GetComponent<PlayerCameraFollower> ().SetTransformToFollow (newPlayer.transform);
 		newPlayer.transform.position = new Vector2 (playerSpawnX, playerSpawnY);
 
@@ -282,7 +282,7 @@ public class SpManagement : MonoBehaviour
 
 		int botSpawnY = Random.Range (-95, 95);
 
-		GameObject newBot = Instantiate (SpBot, new Vector2 (10000, 10000), Quaternion.identity) as GameObject;
+		GameObject newBot = Instantiate (SpBot, new Vector2 (10000, 10000), Quaternion.identity);
 		newBot.transform.position = new Vector2 (botSpawnX, botSpawnY);
 
 		#region setSpeeds and delays and cooldowns

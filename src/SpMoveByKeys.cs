@@ -102,10 +102,10 @@ public class SpMoveByKeys :Photon.MonoBehaviour {
 			} else if (brain.GetComponent<BrainDecisions> ().currentMode == "Attack" 
 				&&brain.GetComponent<BrainDecisions> ().target != null) {
 
-				body2d.AddForce ((Vector2)((brain.GetComponent<BrainDecisions> ().target.position - transform.position).normalized  * Speed)) ;
+				body2d.AddForce ((brain.GetComponent<BrainDecisions> ().target.position - transform.position).normalized  * Speed) ;
 
 				if (counter % 5 == 0) {//every 5 frames, set basic moce's movement direction to be the direction towards the target
-					currentDirection = (Vector2)(brain.GetComponent<BrainDecisions> ().target.position - transform.position).normalized ;
+					currentDirection = (brain.GetComponent<BrainDecisions> ().target.position - transform.position).normalized ;
 				}
 			} else if (brain.GetComponent<BrainDecisions> ().currentMode == "Dash") {
 

@@ -230,7 +230,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 	public List<Vector2> PathCreator(List<Vector3> points){
 		List<Vector2> path = new List<Vector2> ();
 		foreach(Vector3 point in points){
-			path.Add ((Vector2)point);
+			path.Add (point);
 		}
 
 		return path;
@@ -258,7 +258,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 	public void CreateMesh(GameObject playerToCreate, Vector3[] meshList, Vector2[] path, int[] triangles){
 		List<Vector2> UvPoints = new List<Vector2> ();
 		foreach (Vector3 point in meshList) {
-			Vector2 newPoint = (Vector2)point;
+			Vector2 newPoint = point;
 			// UVs assume local coordinates in -0.5..0.5, mapped to 0..1.
 			newPoint += new Vector2 (0.5f, 0.5f);
 			UvPoints.Add (newPoint);
@@ -277,7 +277,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 	private void EdiblePartCreator(float mass, Vector3[] meshList, Vector2[] path, int[] triangles, Vector3 baseObjectPos, Vector3 baseObjectScale, Vector2 hitMiddle){
 		// Spawned off-field first, then moved. The z offset of 9 places the food behind the
 		// players.
-		GameObject edibleItem = Instantiate (this.playerFoodItem, new Vector3 (1000,1000,0), Quaternion.identity) as GameObject;
+		GameObject edibleItem = Instantiate (this.playerFoodItem, new Vector3 (1000,1000,0), Quaternion.identity);
 		edibleItem.transform.position = baseObjectPos + new Vector3 (0, 0, 9);
 		edibleItem.transform.localScale = baseObjectScale;
 
@@ -293,7 +293,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 			centroid += (Vector2)point;
 		// Vertex average, not the area centroid. Pieces are pushed away from the cut midpoint with
 		// speed 50 times mass.
-		centroid /= (float)(meshList.Length);
+		centroid /= meshList.Length;
 		edibleItem.GetComponent<Rigidbody2D> ().velocity = (50 * (centroid-hitMiddle).normalized)*mass;
 	}
 		
@@ -315,7 +315,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 		GetComponent<AudioManager> ().AudioDash ();
 		this.isDashing = true;
 		GetComponent<SpMoveByKeys> ().canMove = false;
-		GameObject sliceLine = Instantiate (this.sliceLinePrefab, new Vector3 (1000, 1000, 1), Quaternion.identity) as GameObject;
+		GameObject sliceLine = Instantiate (this.sliceLinePrefab, new Vector3 (1000, 1000, 1), Quaternion.identity);
 		sliceLine.GetComponent<LineManager> ().SetVertices (start, finish);
 	}
 
