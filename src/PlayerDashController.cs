@@ -365,8 +365,7 @@ public class PlayerDashController : Photon.MonoBehaviour
 
 
         Vector2 geometricCenter = new Vector2();
-        List<Vector3> meshListParsed = meshList.ToList<Vector3>();
-        foreach (Vector3 item in meshListParsed)
+        foreach (Vector3 item in meshList)
         {
             geometricCenter += (Vector2)item;
         }

@@ -212,9 +212,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 
 		// Index 0 holds the points outside the cut points, before the first and after the second,
 		// and index 1 the run between them.
-		List<Vector3>[] fullList = { survivorMeshList, targetMeshList };
-
-		return fullList;
+		return new List<Vector3>[] { survivorMeshList, targetMeshList };
 	}
 
 	public List<Vector3> MeshListCreatorNoPoints(List<Vector3> points){
@@ -289,7 +287,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 		edibleItem.GetComponent<Rigidbody2D>().mass = mass;
 
 		Vector2 centroid = Vector2.zero;
-		foreach (Vector3 point in meshList.ToList())
+		foreach (Vector3 point in meshList)
 			centroid += (Vector2)point;
 		// Vertex average, not the area centroid. Pieces are pushed away from the cut midpoint with
 		// speed 50 times mass.
