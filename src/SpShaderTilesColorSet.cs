@@ -26,9 +26,9 @@ public class SpShaderTilesColorSet : Photon.MonoBehaviour {
 		mainTex.Apply ();
 
 		// The material is copied so each shape keeps its own texture.
-		Material newMaterial = new Material (base.gameObject.GetComponent<Renderer> ().material);
+		Material newMaterial = new Material (gameObject.GetComponent<Renderer> ().material);
 		newMaterial.mainTexture = mainTex;
-		base.gameObject.GetComponent<Renderer> ().material = newMaterial;
+		gameObject.GetComponent<Renderer> ().material = newMaterial;
 	}
 
 	void ColorBot(){
@@ -41,9 +41,9 @@ public class SpShaderTilesColorSet : Photon.MonoBehaviour {
 		mainTex.SetPixels (newColorList.ToArray ());
 		mainTex.Apply ();
 
-		Material newMaterial = new Material (base.gameObject.GetComponent<Renderer> ().material);
+		Material newMaterial = new Material (gameObject.GetComponent<Renderer> ().material);
 		newMaterial.mainTexture = mainTex;
-		base.gameObject.GetComponent<Renderer> ().material = newMaterial;
+		gameObject.GetComponent<Renderer> ().material = newMaterial;
 	}
 
 	public List<Vector3> SetShaderColors(string characterName){
@@ -63,7 +63,7 @@ public class SpShaderTilesColorSet : Photon.MonoBehaviour {
 	public List<Vector3> SetBotShaderColors(){
 		// Picks a random drawing from the bot's list. An empty list makes Random.Range return 0
 		// and the index fails.
-		Vector3[] savedTiles = GameObject.FindGameObjectWithTag ("EditModeManager").GetComponent<EditMode> ().ColorArrayToVector3Array (base.GetComponent<BotDrawings>().drawingList[Random.Range(0,base.GetComponent<BotDrawings>().drawingList.Count)]);
+		Vector3[] savedTiles = GameObject.FindGameObjectWithTag ("EditModeManager").GetComponent<EditMode> ().ColorArrayToVector3Array (GetComponent<BotDrawings>().drawingList[Random.Range(0,GetComponent<BotDrawings>().drawingList.Count)]);
 		if (savedTiles != null) {
 			return savedTiles.ToList ();
 		} else {
