@@ -125,7 +125,7 @@ public class EditMode : MonoBehaviour {
         foreach (GameObject tile in gridArray){
             // Whitening is one undoable bundle.
             newBundle.Add(new EditMode.EditAction(tile, tile.GetComponent<Image>().color, Color.white));
-            tile.GetComponent<Image>().color = new Vector4(1.0f, 1.0f, 1.0f, 1.0f);
+            tile.GetComponent<Image>().color = Color.white;
         }
         URManager.AddActionBundle(new EditMode.EditActionBundle(newBundle.ToArray()));
     }

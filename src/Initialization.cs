@@ -16,7 +16,7 @@ if (!PlayerPrefs.HasKey("AlreadyConnected")) {
     List<Color> listOfColors = new List<Color>();
 
     for (int counter = 0; counter != 100; counter++) {
-        listOfColors.Add(new Color(1.0f,1.0f,1.0f));
+        listOfColors.Add(Color.white);
     }
     Debug.Log(listOfColors.ToArray().Length);
     PlayerPrefsX.SetColorArray("test0",listOfColors.ToArray());

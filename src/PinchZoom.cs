@@ -40,7 +40,7 @@ public class PinchZoom : MonoBehaviour
             }
             else if (transform.localScale.x < 1f)
             {
-                transform.localScale = new Vector3(1f, 1f, 1f);
+                transform.localScale = Vector3.one;
             }
 
         }
