@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The file name does not match the class name. Unity only needs them to match for MonoBehaviour
-/// and ScriptableObject scripts, so a static class is fine.
-/// </summary>
 public static class LocalizationClass
 {
     /// <summary>
