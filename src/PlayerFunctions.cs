@@ -57,7 +57,7 @@ public class PlayerFunctions : Photon.MonoBehaviour {
     }
     IEnumerator WaitForEndOfClipThenDestroy(PhotonView viewToDestroy)
     {
-        { yield return new WaitForSeconds(1); }
+        yield return new WaitForSeconds(1);
         PhotonNetwork.Destroy(viewToDestroy);
         
     }
