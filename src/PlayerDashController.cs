@@ -81,16 +81,16 @@ public class PlayerDashController : Photon.MonoBehaviour
                                 hitStartPoint = (hit.point - new Vector2(hit.collider.transform.position.x, hit.collider.transform.position.y)) / hit.collider.transform.localScale.x;
                                 hitEndPoint = (hitArrayBackward[hitArrayForward.Length - 1 - ignoredNumber - hitCounter].point - new Vector2(hit.collider.transform.position.x, hit.collider.transform.position.y)) / hit.collider.transform.localScale.x;
                                 hitMiddlePoint = (hitStartPoint + hitEndPoint) * 0.5f;
-                                bool isEdiblePartBigger = false;
+                                bool cutsThroughCore = false;
 
 
                                 if (Physics2D.Linecast(hit.point, hitArrayBackward[hitArrayForward.Length - 1 - ignoredNumber - hitCounter].point))
                                 {
-                                    isEdiblePartBigger = true;
+                                    cutsThroughCore = true;
                                 }
                                 else
                                 {
-                                    isEdiblePartBigger = false;
+                                    cutsThroughCore = false;
                                 }
                                 //PointsOrderer creates a list of the object's points in the following way: 
                                 //starting at the right middle point and ordering in the clockwise way 
@@ -124,7 +124,7 @@ public class PlayerDashController : Photon.MonoBehaviour
                                 List<int> residueTriangles = TrianglesCreator(residueMeshList);
 
 
-                                if (isEdiblePartBigger)
+                                if (cutsThroughCore)
                                 {
 
                                     float ediblePartMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass * (SuperficieIrregularPolygon(ediblePartMeshList.ToArray()) / (SuperficieIrregularPolygon(ediblePartMeshList.ToArray()) + SuperficieIrregularPolygon(residueMeshList.ToArray())));

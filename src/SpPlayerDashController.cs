@@ -82,15 +82,15 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 								new Vector2 (hit.collider.transform.position.x, hit.collider.transform.position.y)) / hit.collider.transform.localScale.x;
 							this.hitMiddlePoint = (this.hitStartPoint + this.hitEndPoint) * 0.5f;
 
-							//Check If LeftOver Exists
-							bool thereIsLeftOver;
+							//Check If The Cut Crosses The Core
+							bool cutsThroughCore;
 							// The depth range -1..-1 keeps only colliders at z -1, the cores: a
 							// core between entry and exit means the cut goes through it, and the
 							// target dies. Otherwise only the smaller piece breaks off.
 							if(Physics2D.Linecast(hit.point, this.hitArrayBackward [this.hitArrayForward.Length - 1 - ignoredNumber - this.hitCounter].point, 255, -1, -1)){
-								thereIsLeftOver = true;
+								cutsThroughCore = true;
 							} else {
-								thereIsLeftOver = false;
+								cutsThroughCore = false;
 							}
 
 							//Slice Object Into Two Halfs
@@ -106,7 +106,7 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 							List<int> targetTriangles = TrianglesCreator (targetMeshList);
 
 							//Distribute mass on each new object
-							if(thereIsLeftOver){
+							if(cutsThroughCore){
 								// Mass is split by area ratio; e.g. mass 10 with areas 3 and 1
 								// gives 7.5 and 2.5.
 								float survivorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
