@@ -135,8 +135,8 @@ public class SpPlayerDashController : Photon.MonoBehaviour{
 								hit.collider.gameObject.GetComponent<SpPlayerDashController>().MeshSplitter(survivorMass, survivorMeshList.ToArray(), survivorPath.ToArray(), survivorTriangles.ToArray());
 								EdiblePartCreator(targetMass, targetMeshList.ToArray(), targetPath.ToArray(), targetTriangles.ToArray(), hit.collider.transform.position, hit.collider.transform.localScale, this.hitMiddlePoint);
 							}else{
-								// Here the first list is the larger one, so the mass and mesh
-								// roles are swapped relative to the branch above.
+								// Here the target list is the larger one, so it stays and the
+								// survivor list becomes the food: the roles are swapped.
 								float survivorMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass 
 									* SuperficieIrregularPolygon(targetMeshList.ToArray()) / (SuperficieIrregularPolygon(targetMeshList.ToArray()) + SuperficieIrregularPolygon(survivorMeshList.ToArray()));
 								float targetMass = hit.collider.gameObject.GetComponent<Rigidbody2D>().mass - survivorMass;
